@@ -122,6 +122,58 @@ public partial class Player : MonoBehaviour
     }
 
     /// <summary>
+    /// Writes the move vector for dir and shows its walk pose, clearing the other walk flags and
+    /// every idle flag. The four diagonals share the side pose, which flipX turns to face left or
+    /// right; Up and Down leave flipX, so the side idle keeps facing the last way walked. Idle
+    /// leaves the vector at zero and shows the idle pose.
+    /// </summary>
+    private void ChangeAnimatorState(ref Vector2 newPosition)
+    {
+        switch (dir)
+        {
+            case Direction.Up:
+                newPosition = new Vector2(0, 1);
+                break;
+            case Direction.Down:
+                newPosition = new Vector2(0, -1);
+                break;
+            case Direction.Left:
+                newPosition = new Vector2(-1, 0);
+                break;
+            case Direction.Right:
+                newPosition = new Vector2(1, 0);
+                break;
+            case Direction.LeftUp:
+                newPosition = new Vector2(-1, 1);
+                break;
+            case Direction.RightUp:
+                newPosition = new Vector2(1, 1);
+                break;
+            case Direction.LeftDown:
+                newPosition = new Vector2(-1, -1);
+                break;
+            case Direction.RightDown:
+                newPosition = new Vector2(1, -1);
+                break;
+            default:
+                CheckIdleState();
+                return;
+        }
+
+        animator.SetBool("IsWalkUp", dir == Direction.Up);
+        animator.SetBool("IsWalkDown", dir == Direction.Down);
+        animator.SetBool("IsWalkSide", dir != Direction.Up && dir != Direction.Down);
+        animator.SetBool("IsIdleUp", false);
+        animator.SetBool("IsIdleDown", false);
+        animator.SetBool("IsIdleSide", false);
+
+        if (newPosition.x != 0)
+        {
+            spriteRenderer.flipX = newPosition.x < 0;
+        }
+    }
+
+    /// <summary>
     /// Clears every walk flag, then picks one idle pose from lastDir. All four diagonals share the
     /// side idle. An Idle value hits the default case and leaves the idle flags as they were.
     /// </summary>
