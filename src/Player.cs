@@ -103,8 +103,9 @@ public partial class Player : MonoBehaviour
             speed -= 0.05f * Time.deltaTime * 10;
         }
 
-        // Clamped to zero so the Translate below never moves the player backwards.
-        if (speed <= 0)
+        // Clamped to zero so the Translate below never moves the player backwards. Runs once: death
+        // starts the game over.
+        if (speed <= 0 && !death)
         {
             speed = 0;
             death = true;
