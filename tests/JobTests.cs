@@ -111,8 +111,9 @@ public class JobTests
     public void J6_NpcTalksLineByLineThenTheMissionAdvances()
     {
         Play(new[] { "hold Up 0.3" });
-        Assert.Contains("MessageBox", Do("press F"));
-        Assert.EndsWith("panels=message message=\"Welcome, traveller.\"", Do("press F"));
+        string talking = Do("press F");
+        Assert.Contains("MessageBox", talking);
+        Assert.EndsWith("panels=message message=\"Welcome, traveller.\"", talking);
         Assert.EndsWith("message=\"One of these chests holds the door's key.\"", Do("click"));
         Do("click");
         Assert.Contains("Mission2 CanMove", Do("click"));
@@ -167,6 +168,7 @@ public class JobTests
         Assert.EndsWith("message=\"Locked. A key must be somewhere here.\"", Do("press F"));
         Assert.Contains("CanMove", Do("click"));
         Assert.EndsWith("panels=interact", Do("hold Down 0.1"));
+        AssertAt(0, -4, Player.transform.position);
 
         Play(Room0.Take(Room0.Length - 1));
         Assert.Contains("key=True", Do("wait 0.5"));
