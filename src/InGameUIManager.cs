@@ -87,6 +87,11 @@ public class InGameUIManager : MonoBehaviour
         secretInput.image.color = Color.green;
         yield return new WaitForSeconds(1);
         secretInput.image.color = Color.white;
+        // The panel was closed, or an earlier submit already opened the door, during the second.
+        if (GameManager.instance.currentSecretObject == null)
+        {
+            yield break;
+        }
         GameManager.instance.playerInGame.isSecretSucces = true;
         GameManager.instance.currentSecretObject.Interact();
         // Runs after Interact because it clears currentSecretObject.
