@@ -36,8 +36,9 @@ public class DoorObject : InteractObject
 
     public override void Interact()
     {
-        // Movement is blocked before any branch. It is released by GameManager's mouse click or by
-        // the room transition.
+        // Movement is blocked before any branch. Only a locked door's message sets currentDoorObject,
+        // so GameManager's next mouse click closes it and restores CanMove; the code entry is freed
+        // by closing it and an opening door by the room transition.
         GameManager.instance.currentGameState = GameManager.GameState.Interact;
         switch (doorType)
         {
@@ -49,6 +50,7 @@ public class DoorObject : InteractObject
                 else
                 {
                     InGameUIManager.instance.ShowMessageBox(currentMessage);
+                    GameManager.instance.currentDoorObject = this;
                 }
                 break;
             case DoorType.Puzzle:
@@ -59,6 +61,7 @@ public class DoorObject : InteractObject
                 else
                 {
                     InGameUIManager.instance.ShowMessageBox(currentMessage);
+                    GameManager.instance.currentDoorObject = this;
                 }
                 break;
             case DoorType.Secret:
@@ -74,9 +77,6 @@ public class DoorObject : InteractObject
             default:
                 break;
         }
-        // Set after the branch so GameManager's next mouse click closes the message box and
-        // restores CanMove.
-        GameManager.instance.currentDoorObject = this;
     }
 
     public void CheckMessage()

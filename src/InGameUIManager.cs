@@ -102,5 +102,10 @@ public class InGameUIManager : MonoBehaviour
         secretInput.text = string.Empty;
         GameManager.instance.currentSecretObject = null;
         secretPanel.SetActive(false);
+        // Closing the code entry frees movement; after the right code the room transition does.
+        if (!GameManager.instance.playerInGame.isSecretSucces)
+        {
+            GameManager.instance.currentGameState = GameManager.GameState.CanMove;
+        }
     }
 }
