@@ -1,21 +1,25 @@
 using UnityEngine;
 
 /// <summary>
-/// Serializable so Unity can show and save these arrays in the Inspector.
+/// Holds the dialogue sets for every NPC type; NPCObject.Awake reads them through the static
+/// instance, so this must exist first.
 /// </summary>
-[System.Serializable]
-public class Diaoluges
+public class DiaolugesScript : MonoBehaviour
 {
-    public string[] diaoluges;
-}
+    public static DiaolugesScript instance;
+    public enum NPCType 
+    {
+        NPC0,
+        NPC1,
+        NPC2,
+    }
+    public Diaoluge[] diaoluges;
 
-[System.Serializable]
-public class Diaoluge
-{
-    public string NPCName;
-
-    public DiaolugesScript.NPCType NPCType;
-
-    public Diaoluges[] diaoluges;
-
+    public DiaolugesScript()
+    {
+        if(instance == null)
+        {
+            instance = this;
+        }
+    }
 }
