@@ -159,11 +159,9 @@ public class GameManager : MonoBehaviour
 
     public void ChangeMission()
     {
-        // Advances one mission. Past Mission9 the cast gives a value no case matches, so
-        // CreateMission does nothing.
-        int currentIndexMission = (int)currentGameMission;
-        currentIndexMission++;
-        currentGameMission = (GameMission)currentIndexMission;
+        // Advances one mission. Past Mission9 the value matches no case, so CreateMission does
+        // nothing.
+        currentGameMission++;
         CreateMission();
     }
     public void CreateMission()
