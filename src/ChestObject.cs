@@ -36,12 +36,11 @@ public class ChestObject : InteractObject
     }
 
     /// <summary>
-    /// Empty clears the sprite, so the open chest shows nothing. The parameter hides the serialized
-    /// field of the same name.
+    /// Empty clears the sprite, so the open chest shows nothing.
     /// </summary>
-    public void CheckItemSprite(ChestItemType type)
+    public void CheckItemSprite(ChestItemType itemType)
     {
-        switch (type)
+        switch (itemType)
         {
             case ChestItemType.Key:
                 itemSpriteRenderer.sprite = keySprite;
