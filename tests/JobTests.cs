@@ -39,7 +39,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_MenuPlayLoadsTheGameAndExitQuits()
+    public void MenuPlayLoadsTheGameAndExitQuits()
     {
         Assert.Equal("scene=Menu", Program.Start());
         Assert.StartsWith("scene=Game room=0", Do("play"));
@@ -49,7 +49,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_GameStartsInRoom0WithMission1()
+    public void GameStartsInRoom0WithMission1()
     {
         Play();
         Assert.Equal(new[] { true, false, false, false }, Game.spawnedRooms.Select(room => room.activeSelf));
@@ -62,7 +62,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_ArrowsWalkAtSpeedInEightWaysOnlyWhenFree()
+    public void ArrowsWalkAtSpeedInEightWaysOnlyWhenFree()
     {
         Play(new[] { "hold Up 0.3" });
         AssertAt(0, 3, Player.transform.position);
@@ -87,7 +87,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_CameraFollowsThePlayerInsideTheRoomLimits()
+    public void CameraFollowsThePlayerInsideTheRoomLimits()
     {
         Play(new[] { "hold Right 0.1" });
         AssertAt(1, 0, Game.mainCamera.transform.position);
@@ -98,7 +98,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_InteractPanelShowsOnlyAtUsableObjects()
+    public void InteractPanelShowsOnlyAtUsableObjects()
     {
         Assert.EndsWith("near=NPC0 panels=interact", Play(new[] { "hold Up 0.3" }).Last());
         Assert.EndsWith("near=- panels=-", Do("hold Down 0.3"));
@@ -108,7 +108,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_NpcTalksLineByLineThenTheMissionAdvances()
+    public void NpcTalksLineByLineThenTheMissionAdvances()
     {
         Play(new[] { "hold Up 0.3" });
         string talking = Do("press F");
@@ -123,7 +123,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_ChestsOpenAndOnlyTheKeyChestAdvances()
+    public void ChestsOpenAndOnlyTheKeyChestAdvances()
     {
         Play(TalkToNpc0, new[] { "hold Down 0.3", "hold Left 0.3", "press F" });
         Assert.Contains("Interact", Do("wait 1.8"));
@@ -140,7 +140,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_TotemsTurnClockwiseAndSolveThePuzzle()
+    public void TotemsTurnClockwiseAndSolveThePuzzle()
     {
         Play(Room0, Room1.Take(5));
         TotemObjects totem = Game.totemObjects[1];
@@ -162,7 +162,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J9_DoorsStayShutWithoutTheKeyAndOpenWithIt()
+    public void DoorsStayShutWithoutTheKeyAndOpenWithIt()
     {
         Play(new[] { "hold Down 0.3" });
         Assert.EndsWith("message=\"Locked. A key must be somewhere here.\"", Do("press F"));
@@ -180,7 +180,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J10_SecretDoorTakesOnlyTheCode()
+    public void SecretDoorTakesOnlyTheCode()
     {
         Play(Room0, Room1, Room2.Take(6));
         Assert.EndsWith("panels=interact,code code=white", Do("wait 0.1"));
@@ -194,7 +194,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J11_MissionsComeInOrderFromRoom0ToRoom3()
+    public void MissionsComeInOrderFromRoom0ToRoom3()
     {
         List<string> seen = Play(Room0, Room1, Room2);
         IEnumerable<string> missions = seen.Select(status => status.Split(' ')[2]).Where((mission, i) => i == 0 || mission != seen[i - 1].Split(' ')[2]);
@@ -202,7 +202,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J12_LastRoomDrainsSpeedUntilDeathAndTheMenu()
+    public void LastRoomDrainsSpeedUntilDeathAndTheMenu()
     {
         Play(Room0, Room1, Room2);
         GameManager first = Game;
